@@ -80,7 +80,7 @@ namespace davwda 		// This is your activity namespace
 							m_odavwdamain_Cyclic.Clear();
 						m_odavwdamain_Cyclic.Add (new davwdamain());
 						}
-						return (IILBO) m_odavwdamain_Cyclic[ (int)lILBOIndex - 1];
+						return (IILBO) m_odavwdamain_Cyclic[ Math.Max((int)lILBOIndex - 1, 0)];
 
 					default:;
 						throw new Exception("GetILBOEx : Invalid ILBOCode");
