@@ -109,21 +109,21 @@ namespace davwda
 					switch(sControlID.ToLower())
 					{
 						case "hdnhdnaction":
-							return (IControl ) m_conhdnhdnaction;
+							return m_conhdnhdnaction;
 						case "hdnhdncompkey":
-							return (IControl ) m_conhdnhdncompkey;
+							return m_conhdnhdncompkey;
 						case "hdnhdntrantype":
-							return (IControl ) m_conhdnhdntrantype;
+							return m_conhdnhdntrantype;
 						case "hdnhdntrncode":
-							return (IControl ) m_conhdnhdntrncode;
+							return m_conhdnhdntrncode;
 						case "hdntxtcsou":
-							return (IControl ) m_conhdntxtcsou;
+							return m_conhdntxtcsou;
 						case "rvwrt_cctxt_component":
-							return (IControl ) m_conrvwrt_cctxt_component;
+							return m_conrvwrt_cctxt_component;
 						case "rvwrt_cctxt_ou":
-							return (IControl ) m_conrvwrt_cctxt_ou;
+							return m_conrvwrt_cctxt_ou;
 						case "rvwrt_lctxt_ou":
-							return (IControl ) m_conrvwrt_lctxt_ou;
+							return m_conrvwrt_lctxt_ou;
 
 						default:;
 						throw new Exception("Invalid ControlID");
