@@ -306,7 +306,6 @@ namespace davwda
 			{
 				try
 				{
-					bool isCyclic = false;
 						IDataBroker iDataBroker;
 						ISessionManager iSessionManager = (ISessionManager) HttpContext.Current.Session["SessionManager"];
 						iDataBroker = iSessionManager.GetDataBroker();
@@ -324,9 +323,7 @@ namespace davwda
 			{
 					try
 					{
-						bool isCyclic = false;
-						isCyclic=true;
-						return isCyclic;
+						return true;
 					}
 					catch(Exception e)
 					{
@@ -445,8 +442,7 @@ namespace davwda
 						
 							try
 							{
-								string sMLPath = string.Empty;
-								sMLPath = HttpContext.Current.Server.MapPath("davwda_davwdamain_ml.xml");
+								string sMLPath = HttpContext.Current.Server.MapPath("davwda_davwdamain_ml.xml");
 								sMLPath = sMLPath.Replace("ilrt", "EAMDA");
 								xmlMLDocument.Load(sMLPath);
 
@@ -478,11 +474,8 @@ namespace davwda
 				{
 					ISessionManager iSessionManager = (ISessionManager) HttpContext.Current.Session["SessionManager"];
 					IContext iContext = iSessionManager.GetContextObject();
-					IServiceExecutor iServiceExecutor;
 					XmlDocument xmlDocParent = nodeScreenInfo.OwnerDocument;
 					XmlElement xmlElemControlInfo;
-					System.Xml.XmlElement xelStatus;
-					string sPackageResult ;
 
 					xmlElemControlInfo = xmlDocParent.CreateElement("ci");
 					nodeScreenInfo.AppendChild(xmlElemControlInfo);		
@@ -529,8 +522,6 @@ namespace davwda
 
 			private bool ExecuteService(string sServiceName)
 			{
-				string sPackageResult = null;
-
 				try
 				{
 					ISessionManager iSessionManager = (ISessionManager) HttpContext.Current.Session["SessionManager"];
